@@ -66,7 +66,7 @@ public class ScoreManager : MonoBehaviour
     /// </summary>
     void CaluculateScore(ref AddScoreTextManager.SendData sendData)
     {
-        if(sendData.topColor == DangoColor.None)
+        if(sendData.topColor == DangoColor.none)
         {
             return;
         }
@@ -75,10 +75,10 @@ public class ScoreManager : MonoBehaviour
             // Slots are scored top-down and stop at the first empty one, so a gap hides every slot
             // below it.
             sendData.topScore = 50;
-            if(sendData.centerColor != DangoColor.None)
+            if(sendData.centerColor != DangoColor.none)
             {
                 sendData.centerScore = 50;
-                if(sendData.bottomColor != DangoColor.None)
+                if(sendData.bottomColor != DangoColor.none)
                 {
                     sendData.bottomScore = 50;
                 }

@@ -1,6 +1,4 @@
 using TouchScript.Gestures;
-using TouchScript.Hit;
-using TouchScript.Layers;
 using TouchScript.Pointers;
 using UnityEngine;
 using TouchScript.Core;

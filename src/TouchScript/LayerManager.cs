@@ -1,4 +1,3 @@
-using TouchScript.Layers;
 using UnityEngine;
 using TouchScript.Core;
 
