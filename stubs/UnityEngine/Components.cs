@@ -19,7 +19,7 @@ namespace UnityEngine
         /// The first enabled camera of the loaded scenes.
         /// </summary>
         public static Camera main =>
-            SceneManager.Objects().Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+            SceneManager.Objects().Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 
         float UnitsPerPixel => 2 * orthographicSize / pixelHeight;
 
@@ -88,7 +88,7 @@ namespace UnityEngine
         /// The enabled colliders of active objects in the loaded scenes, nearest first.
         /// </summary>
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) =>
-            SceneManager.Objects().Where(o => o.activeInHierarchy).Select(o => o.GetComponent<BoxCollider2D>())
+            SceneManager.Objects().Select(o => o.GetComponent<BoxCollider2D>())
                 .Where(box => box != null && box.enabled).Select(box => (box, distance: box.Distance(origin, direction)))
                 .Where(hit => hit.distance != null).OrderBy(hit => hit.distance).Select(hit => new RaycastHit2D { collider = hit.box }).ToArray();
     }

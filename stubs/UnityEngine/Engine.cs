@@ -159,12 +159,12 @@ namespace UnityEngine.SceneManagement
         }
 
         /// <summary>
-        /// Every object of the loaded scenes, parents before their children.
+        /// Every active object of the loaded scenes, parents before their children: inactive subtrees are skipped.
         /// </summary>
         internal static IEnumerable<GameObject> Objects() =>
             loaded.ToArray().SelectMany(scene => scene.GetRootGameObjects()).SelectMany(Tree);
 
-        static IEnumerable<GameObject> Tree(GameObject root) =>
+        static IEnumerable<GameObject> Tree(GameObject root) => !root.activeSelf ? Enumerable.Empty<GameObject>() :
             new[] { root }.Concat(root.transform.Cast<Transform>().SelectMany(child => Tree(child.gameObject)));
     }
 }

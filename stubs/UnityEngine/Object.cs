@@ -115,7 +115,7 @@ namespace UnityEngine
         }
 
         public static GameObject Find(string name) =>
-            SceneManager.Objects().FirstOrDefault(o => o.activeInHierarchy && o.name == name);
+            SceneManager.Objects().FirstOrDefault(o => o.name == name);
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
