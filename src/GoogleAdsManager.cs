@@ -10,6 +10,7 @@ public class GoogleAdsManager : MonoBehaviour
 {
 	private BannerView bannerView;
 	private InterstitialAd interstitialAd;
+	private bool interFailed;
 
 	[SerializeField] private UnityEvent OnClose;
 
@@ -52,9 +53,11 @@ string adUnitId = "INSERT_IOS_BANNER_AD_UNIT_ID_HERE";
 #endif
 
         this.interstitialAd = new InterstitialAd(adUnitId);
+        interFailed = false;
 
         //=== event =====
         this.interstitialAd.OnAdClosed += HandleOnAdClosed;
+        this.interstitialAd.OnAdFailedToLoad += HandleOnAdFailedToLoad;
 
         // Create an empty ad request.
         AdRequest request = new AdRequest.Builder().Build();
@@ -69,7 +72,13 @@ string adUnitId = "INSERT_IOS_BANNER_AD_UNIT_ID_HERE";
 
     public void HandleOnAdClosed(object sender, EventArgs args)
     {
+        this.interstitialAd.Destroy();
         OnClose.Invoke();
+    }
+
+    public void HandleOnAdFailedToLoad(object sender, EventArgs args)
+    {
+        interFailed = true;
     }
 
     public void ShowInter()
@@ -82,6 +91,12 @@ string adUnitId = "INSERT_IOS_BANNER_AD_UNIT_ID_HERE";
     {
         while (!interstitialAd.IsLoaded())
         {
+            // Without an ad the caller still gets its close callback.
+            if (interFailed)
+            {
+                HandleOnAdClosed(this, EventArgs.Empty);
+                yield break;
+            }
             yield return null;
         }
 

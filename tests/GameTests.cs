@@ -26,6 +26,7 @@ public class GameTests : IDisposable
 
     public void Dispose()
     {
+        GoogleMobileAds.Api.InterstitialAd.NoFill = false;
         DOTween.KillAll();
         Run("wait 0.05");
         foreach (var scene in Scenes()) SceneManager.UnloadSceneAsync(scene);
@@ -126,9 +127,12 @@ public class GameTests : IDisposable
         Assert.True(kushi == null);
     }
 
-    [Fact]
-    public void KiwamiModeEndsAfterItsSkewersAndReturnsToTheTitle()
+    [Theory]
+    [InlineData(false, "shown and closed")]
+    [InlineData(true, "failed to load: no fill")]
+    public void KiwamiModeEndsAfterItsSkewersAndReturnsToTheTitle(bool noFill, string ad)
     {
+        GoogleMobileAds.Api.InterstitialAd.NoFill = noFill;
         EnterGame();
         Run("flick 540 300 540 900");
         Assert.Equal("残り1", Text("TextKushiCount"));
@@ -146,7 +150,7 @@ public class GameTests : IDisposable
 
         Run("tap ReturnTitleButton");
         Until(() => Scenes().SequenceEqual(new[] { "Title" }));
-        Assert.Contains("Ads: interstitial unexpected_platform shown and closed", log.ToString());
+        Assert.Contains("Ads: interstitial unexpected_platform " + ad, log.ToString());
     }
 
     [Fact]

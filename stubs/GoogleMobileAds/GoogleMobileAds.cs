@@ -1,6 +1,6 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api): no ad service and no network. Each call writes what
 // it does to the log; an ad loads at once, and an interstitial, having nothing to show, closes as soon as it
-// is shown.
+// is shown. With ADS_NO_FILL=1 in the environment, or NoFill set, every interstitial fails to load.
 using System;
 using UnityEngine;
 
@@ -46,7 +46,9 @@ namespace GoogleMobileAds.Api
     {
         readonly string adUnitId;
         bool loaded;
+        public static bool NoFill = Environment.GetEnvironmentVariable("ADS_NO_FILL") == "1";
         public event EventHandler<EventArgs> OnAdClosed;
+        public event EventHandler<EventArgs> OnAdFailedToLoad;
 
         public InterstitialAd(string adUnitId)
         {
@@ -55,8 +57,9 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            loaded = true;
-            Debug.Log("Ads: interstitial " + adUnitId + " loaded");
+            loaded = !NoFill;
+            Debug.Log("Ads: interstitial " + adUnitId + (loaded ? " loaded" : " failed to load: no fill"));
+            if (!loaded) OnAdFailedToLoad?.Invoke(this, EventArgs.Empty);
         }
 
         public bool IsLoaded() => loaded;
@@ -67,5 +70,7 @@ namespace GoogleMobileAds.Api
             loaded = false;
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
+
+        public void Destroy() => Debug.Log("Ads: interstitial " + adUnitId + " destroyed");
     }
 }
