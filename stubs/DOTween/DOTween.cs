@@ -138,7 +138,7 @@ namespace DG.Tweening
         public static Sequence Sequence() => Add(new Sequence { ease = Ease.Linear });
 
         public static Tween To(Func<float> getter, Action<float> setter, float endValue, float duration) =>
-            Make(null, getter, setter, endValue, duration, (a, b, f) => a + (b - a) * f);
+            Make(null, getter, setter, endValue, duration, ShortcutExtensions.Lerp);
 
         public static Tween To(Func<int> getter, Action<int> setter, int endValue, float duration) =>
             Make(null, getter, setter, endValue, duration, (a, b, f) => (int)Math.Round(a + (b - a) * f));
@@ -238,7 +238,7 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        static float Lerp(float a, float b, float f) => a + (b - a) * f;
+        internal static float Lerp(float a, float b, float f) => a + (b - a) * f;
         static Vector3 Lerp(Vector3 a, Vector3 b, float f) => a + (b - a) * f;
 
         public static Tween DOMove(this Transform transform, Vector3 endValue, float duration) =>
