@@ -92,8 +92,7 @@ public class PlayerTouchManager : MonoBehaviour
     {
         var screenPosition    = (sender as Gesture).ScreenPosition;
         var worldPosition     = Camera.main.ScreenToWorldPoint(screenPosition);
-        Vector2 vector2       = worldPosition;
-        return vector2;
+        return worldPosition;
     }
 
     ToVector JudgeFlickToVector(Vector2 flickVector)
