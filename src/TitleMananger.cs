@@ -81,8 +81,8 @@ public class TitleMananger : MonoBehaviour
         RaycastHit2D[] rayhit = Physics2D.RaycastAll(kushiObject.transform.position, Vector3.up);
         foreach(RaycastHit2D hit in rayhit)
         {
-            GameObject GetObject = hit.collider.gameObject;
-            kushiManager.KushizashiDango(GetObject);
+            GameObject dangoObject = hit.collider.gameObject;
+            kushiManager.KushizashiDango(dangoObject);
         }
         if(kushiManager.GetDangoArray().Length != 0)
         {
